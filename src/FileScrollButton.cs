@@ -3,12 +3,6 @@ namespace CALVADOR.FileTranferBox
 	using System.Drawing;
 	using System.ComponentModel ;
 
-	public enum ScrollDirection
-	{
-		Up,
-		Down
-	}
-
 	/// <summary>
 	/// FileScrollButton 的摘要说明。
 	/// </summary>

@@ -117,9 +117,7 @@ namespace CALVADOR.FileTranferBox
 			}
 			set
 			{
-				// The setter requires index > 0, so slot 0 can never be replaced through the
-				// indexer, unlike the getter.
-				if(index > 0 && index < _itemCollections.Count) 
+				if(index >= 0 && index < _itemCollections.Count) 
 				{
 					_itemCollections[index] = value;
 				}
@@ -443,11 +441,13 @@ namespace CALVADOR.FileTranferBox
 			string extension = System.IO.Path.GetExtension(fileName);
 			
 			// One icon is kept per extension, so files sharing an extension reuse the same image.
-			// A name without an extension uses the empty key.
-			if(!imageList.Images.Keys.Contains(extension))
-				imageList.Images.Add(extension,IconExtractor.Extract(extension));
+			// The key is never empty, since an ImageList finds no image under an empty key: a
+			// name without an extension uses "*".
+			string key = "*" + extension;
+			if(!imageList.Images.Keys.Contains(key))
+				imageList.Images.Add(key,IconExtractor.Extract(extension));
 
-			FileTranferItem _item = new FileTranferItem(fileName,fileSize,imageList.Images[extension],type,this);
+			FileTranferItem _item = new FileTranferItem(fileName,fileSize,imageList.Images[key],type,this);
 
 			_item.RegisterEvent();
 			_item.OnFileTransferFinish +=new EventHandler(item_OnFileTransferFinish);

@@ -130,9 +130,9 @@ namespace CALVADOR.FileTranferBox {
                 if (transferSize != value) {
                     //计算文件传输速度                    
                     TimeSpan timeSpan = DateTime.Now - lastRecord;
-                    // Updates closer together than half a second are dropped entirely: the size,
-                    // speed and bar stay at the last accepted value until a later set arrives.
-                    if (timeSpan.TotalSeconds > 0.5) {
+                    // Updates closer together than half a second are dropped entirely, except the
+                    // one that reaches the file's size, so the transfer always finishes.
+                    if (timeSpan.TotalSeconds > 0.5 || value >= fileSize) {
                         // Speed is bytes gained since the last accepted update divided by elapsed
                         // seconds; 600,000 bytes over 0.75 s gives 800,000 b/s, shown as "781.3
                         // KB/s".
@@ -270,6 +270,8 @@ namespace CALVADOR.FileTranferBox {
             lbSave = new FileLinkButton(Parent);
             lbSaveAs = new FileLinkButton(Parent);
             processBar = new Processbar(_parent);
+            processBar.Min = _parent.Min;
+            processBar.Max = _parent.Max;
             //委派对鼠标的按下和移动事件的处理
             _delegates = new Delegate[4];
             _delegates[0] = new MouseEventHandler(OnMouseClick);
@@ -432,6 +434,7 @@ namespace CALVADOR.FileTranferBox {
         private void OnMouseMove(object sender, MouseEventArgs e) {
             // The hand cursor shows if any visible link is under the pointer.
             bool find = false;            
+            this.MouseHover = this.Rectangle.Contains(e.X, e.Y);
 
             if (lbCancel.Visible && lbCancel.HitTest(e.X, e.Y)) {
                 find = true;

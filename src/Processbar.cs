@@ -176,8 +176,7 @@ namespace CALVADOR.FileTranferBox {
             //开始绘制区域            
             g.FillRectangle(backgroundBrush, measureRect);
             g.FillRectangle(darkgroundBrush, darkRect);
-            // Always true, so the percentage is drawn even when ShowPercent is false.
-            if (strPercent != null && strPercent.Length > 0)
+            if (_parent.ShowPercent)
                 g.DrawString(strPercent, _parent.Font,
                     new SolidBrush(_parent.ForeColor), percentRect);
         }
@@ -211,9 +210,9 @@ namespace CALVADOR.FileTranferBox {
             //计算优化区域
             int maxXPos = Math.Max(xpos, xposnew);
             int minXPos = Math.Min(xpos, xposnew);
-            // The strip begins at the old position, so it covers the change only when progress
-            // grows; 20% to 30% on 200 px repaints X+40 to X+60.
-            Rectangle optRect = new Rectangle(Rectangle.X + xpos, Rectangle.Y, maxXPos - minXPos, Rectangle.Height);                        
+            // The strip lies between the old and new positions, whichever way progress moves;
+            // 20% to 30% on 200 px repaints X+40 to X+60.
+            Rectangle optRect = new Rectangle(Rectangle.X + minXPos, Rectangle.Y, maxXPos - minXPos, Rectangle.Height);                        
             //将优化区域加入更新区域，然后更新
             _parent.Invalidate(optRect);
             //测试百分比文字所占区域

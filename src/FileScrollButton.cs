@@ -87,6 +87,17 @@ namespace CALVADOR.FileTranferBox
 				pen = (_enable && enable) ? Pens.Black : SystemPens.GrayText;
 
 				rect = this.Rectangle;
+				rect.Inflate(-rect.Width / 4, -rect.Height / 4);
+				int middle = rect.X + rect.Width / 2;
+
+				if(_direction == ScrollDirection.UP)
+				{
+					g.DrawPolygon(pen, new Point[] { new Point(middle, rect.Top), new Point(rect.Left, rect.Bottom), new Point(rect.Right, rect.Bottom) });
+				}
+				else
+				{
+					g.DrawPolygon(pen, new Point[] { new Point(rect.Left, rect.Top), new Point(rect.Right, rect.Top), new Point(middle, rect.Bottom) });
+				}
 			}
 		}
 	}

@@ -14,10 +14,10 @@ namespace CALVADOR.FileTranferBox.Tests {
 
             foreach (Bitmap disabled in new[] { Paint(ScrollDirection.UP, false, true, Button), Paint(ScrollDirection.UP, true, false, Button) }) {
                 Assert.Empty(BlackRowWidths(disabled));
-                Assert.True(Count(disabled, c => c.ToArgb() == SystemColors.GrayText.ToArgb()) > 0);
+                Assert.True(TestBox.Pixels(disabled, c => c.ToArgb() == SystemColors.GrayText.ToArgb()) > 0);
             }
 
-            Assert.Equal(0, Count(Paint(ScrollDirection.UP, true, true, new Rectangle(0, 0, 5, 5)), c => c.ToArgb() != Color.White.ToArgb()));
+            Assert.Equal(0, TestBox.Pixels(Paint(ScrollDirection.UP, true, true, new Rectangle(0, 0, 5, 5)), c => c.ToArgb() != Color.White.ToArgb()));
         }
 
         static Bitmap Paint(ScrollDirection direction, bool own, bool callers, Rectangle clip) {
@@ -43,14 +43,6 @@ namespace CALVADOR.FileTranferBox.Tests {
                 if (width > 0) widths.Add(width);
             }
             return widths.ToArray();
-        }
-
-        static int Count(Bitmap bitmap, System.Func<Color, bool> test) {
-            int count = 0;
-            for (int x = 0; x < bitmap.Width; x++)
-                for (int y = 0; y < bitmap.Height; y++)
-                    if (test(bitmap.GetPixel(x, y))) count++;
-            return count;
         }
     }
 }

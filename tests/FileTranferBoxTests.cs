@@ -73,13 +73,7 @@ namespace CALVADOR.FileTranferBox.Tests {
         /// Counts the pixels of the percentage, which the bar draws in the box's ForeColor (lime).
         /// </summary>
         static int PercentPixels(Bitmap bitmap) {
-            int count = 0;
-            for (int x = 0; x < bitmap.Width; x++)
-                for (int y = 0; y < bitmap.Height; y++) {
-                    Color c = bitmap.GetPixel(x, y);
-                    if (c.G > 128 && c.R < 100 && c.B < 100) count++;
-                }
-            return count;
+            return TestBox.Pixels(bitmap, c => c.G > 128 && c.R < 100 && c.B < 100);
         }
 
         [Fact]

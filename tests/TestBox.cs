@@ -34,6 +34,14 @@ namespace CALVADOR.FileTranferBox.Tests {
                 .Invoke(Controls[0], new object[] { new ScrollEventArgs(ScrollEventType.ThumbTrack, oldValue, newValue) });
         }
 
+        public static int Pixels(Bitmap bitmap, System.Func<Color, bool> test) {
+            int count = 0;
+            for (int x = 0; x < bitmap.Width; x++)
+                for (int y = 0; y < bitmap.Height; y++)
+                    if (test(bitmap.GetPixel(x, y))) count++;
+            return count;
+        }
+
         /// <summary>
         /// The centre of an item's link, as its last paint placed it.
         /// </summary>

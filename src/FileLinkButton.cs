@@ -113,7 +113,6 @@ namespace CALVADOR.FileTranferBox {
         public void Paint(Graphics g) {
             Color fontColor=Color.Empty;
             Rectangle measureRect = this.Rectangle;
-            Rectangle linkRect = Rectangle.Empty;
             //绘制链接
             if (caption != null && caption.Length > 0 && visible) {
                 //绘制链接名称

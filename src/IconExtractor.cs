@@ -38,8 +38,6 @@ namespace CALVADOR.FileTranferBox
 			string tempFilename = System.IO.Path.GetTempPath() + System.Guid.NewGuid().ToString("N") + extension;
 
 			// Gets Icon
-			IntPtr hImgLarge;
-			IntPtr hImgSmall;
 			SHFILEINFO shinfo;
 
 			try
@@ -53,11 +51,11 @@ namespace CALVADOR.FileTranferBox
 				{
 					// The return value is not used; the icon is read from shinfo.hIcon. With the
 					// flag value 0 the large icon is requested.
-					hImgLarge = SHGetFileInfo(tempFilename, 0, ref shinfo,(uint) Marshal.SizeOf(shinfo),(uint) (SHGFI_ICON ));
+					SHGetFileInfo(tempFilename, 0, ref shinfo,(uint) Marshal.SizeOf(shinfo),SHGFI_ICON);
 				}
 				else
 				{
-					hImgSmall = SHGetFileInfo(tempFilename, 0, ref shinfo,(uint) Marshal.SizeOf(shinfo),(uint) (SHGFI_ICON  | SHGFI_SMALLICON)); 
+					SHGetFileInfo(tempFilename, 0, ref shinfo,(uint) Marshal.SizeOf(shinfo),SHGFI_ICON | SHGFI_SMALLICON);
 				}
 				// Read icon and return it
 				return System.Drawing.Icon.FromHandle(shinfo.hIcon);

@@ -198,8 +198,6 @@ namespace CALVADOR.FileTranferBox {
         /// </summary>        
         private void OptimizeRect(int oldValue,int newValue) {
             //计算描绘区域
-            Rectangle newRect = Rectangle.Empty;
-            Rectangle changRect = Rectangle.Empty;
             //老进度值占全长的百分比
             float rateold = oldValue * 1f / (max - min);
             //因为是逆向的 所以得到一个开始点
@@ -220,7 +218,7 @@ namespace CALVADOR.FileTranferBox {
             string newStrPercent = null;
             if (showPercent) {
                 oldStrPercent = Convert.ToInt32(rateold * 100).ToString()+"%";
-                newStrPercent = Convert.ToInt32(ratenew * 100).ToString()+'%';
+                newStrPercent = Convert.ToInt32(ratenew * 100).ToString()+"%";
             }else{
                 oldStrPercent = null;
                 newStrPercent = null;

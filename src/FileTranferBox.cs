@@ -12,7 +12,7 @@ namespace CALVADOR.FileTranferBox
 	{
 		/// <summary>
 		/// Items are kept in insertion order; that order is the top-to-bottom layout order used by
-		/// DoLayer.
+		/// DoLayout.
 		/// </summary>
 		private TransferItemCollection _itemCollections = null;
 
@@ -357,7 +357,7 @@ namespace CALVADOR.FileTranferBox
 		///	<summary>
 		///	依据条目数量确定各条目的布局
 		///	</summary>
-		private void DoLayer()
+		private void DoLayout()
 		{
 			int _height = 0 ;
 			Rectangle rect = new Rectangle(0,0,0,0);
@@ -405,7 +405,7 @@ namespace CALVADOR.FileTranferBox
 				fileVScrollBar.SmallChange = fileVScrollBar.Maximum / 20;
 				fileVScrollBar.Maximum += fileVScrollBar.LargeChange ;
 				fileVScrollBar.Minimum = 0 ;
-				// The value is reset to 0 while DoLayer recomputes rectangles from the top, so the
+				// The value is reset to 0 while DoLayout recomputes rectangles from the top, so the
 				// offset and the scroll position stay in agreement.
 				fileVScrollBar.Value = 0 ;
 			}
@@ -423,13 +423,13 @@ namespace CALVADOR.FileTranferBox
 		{
 			// Items are shifted by the change in value rather than by the absolute value, so every
 			// scroll event must reach this handler or the layout drifts.
-			int _count = e.NewValue - e.OldValue ;
+			int _delta = e.NewValue - e.OldValue ;
 			Rectangle rect = new Rectangle(0,0,0,0);
 
 			for(int i = 0 ; i  < _itemCollections.Count ; i++)
 			{
 				rect = _itemCollections[i].Rectangle;
-				rect.Y-= _count ;
+				rect.Y-= _delta ;
 
 				_itemCollections[i].Rectangle = rect ;
 			}
@@ -452,7 +452,7 @@ namespace CALVADOR.FileTranferBox
 			_item.RegisterEvent();
 			_item.OnFileTransferFinish +=new EventHandler(item_OnFileTransferFinish);
 			_itemCollections .AddItem(_item);
-			DoLayer() ;
+			DoLayout() ;
 		}
 
 		/// <summary>
@@ -466,7 +466,7 @@ namespace CALVADOR.FileTranferBox
 			// RemoveItem unregisters again and lays out again, so those steps run twice here.
 			_item.UnRegisterEvent() ;
 			this.RemoveItem(_item) ;
-			DoLayer() ;
+			DoLayout() ;
 		}
 
 		public void RemoveItem(FileTranferItem item)
@@ -476,7 +476,7 @@ namespace CALVADOR.FileTranferBox
 			{
 				item.UnRegisterEvent();
 				_itemCollections.Remove(item);
-				DoLayer() ;
+				DoLayout() ;
 			}
 		}
 
